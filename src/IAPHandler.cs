@@ -1,0 +1,24 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Prints the time once a second, three times, when the object starts.
+/// </summary>
+public class IAPHandler : MonoBehaviour
+{
+	private void Start()
+	{
+		StartCoroutine(Example());
+	}
+
+	private IEnumerator Example()
+	{
+		print( Time.time );
+		yield return new WaitForSeconds(1);
+		print( Time.time );
+		yield return new WaitForSeconds(1);
+		print( Time.time );
+		yield return new WaitForSeconds(1);
+		print( Time.time );
+	}
+}

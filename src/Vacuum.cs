@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class Vacuum : MonoBehaviour 
+{
+	public Vector2 Force;
+	private Rigidbody m_Body;
+	public float Bounciness;
+
+	private void Start () 
+	{
+		// Caches the main ball's body; the force always goes to it, whatever ball enters.
+		m_Body = TigerManager.Instance.Ball.GetComponent<Rigidbody>();
+		m_Body.mass = 1f;
+	}
+
+    private void OnTriggerStay(Collider collidera)
+    {
+        // Works only once the ball has landed and no transition runs.
+        if (TransitionManager.Instance.CurrentState != TransitionManager.TransitionState.NONE || RubberScript.Landed == false)
+        {
+            return;
+        }
+
+        if (collidera.tag == "Ball")
+		{
+			collidera.material.bounciness = Bounciness;
+			m_Body.AddForce(Force);
+		}
+	}
+	
+	private void OnTriggerExit(Collider collidera)
+	{
+		if (TransitionManager.Instance.LevelLanded)
+		{
+			if (collidera.tag == "Ball")
+			{
+				collidera.material.bounciness = 1f;
+				m_Body.mass = 1f;
+			}
+		}
+	}
+}
