@@ -16,7 +16,7 @@ public class Arkanoid : MonoBehaviour
 	/// </summary>
 	private void OnTriggerStay(Collider collidera)
 	{
-        if (GameManager.CurrentGameState == GameManager.GameState.MainGame && !RubberScript.MiniTimerStarted && !RubberScript.Launched && TransitionManager.Instance.CurrentState == TransitionManager.TransitionState.NONE)
+        if (GameManager.CurrentGameState == GameManager.GameState.MainGame && !RubberScript.MiniTimerStarted && !RubberScript.Launched && TransitionManager.Instance.CurrentState == TransitionManager.State.Idle)
         {
 			TigerManager.Instance.Ball.transform.position = new Vector3(transform.parent.transform.position.x, TigerManager.Instance.Ball.transform.position.y, TigerManager.Instance.Ball.transform.position.z);
 		}

@@ -256,7 +256,7 @@ public class AudioManager
 		m_Sounds[16].Sound.Stop();
 	}
 
-	public void Play(GameAudio sound, float pitch)
+	public void Play(GameAudio sound, float pitch = 0f)
 	{
 		m_BallSoundPlaying = false;
 		CurrentSound = m_Sounds[(int)sound].Sound;

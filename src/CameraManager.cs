@@ -143,7 +143,7 @@ public class CameraManager
 			Camera.main.transform.position = m_CameraMenuPosition;
 			if (GameManager.MenuDone)
 			{
-				MenuManager.Instance.ActivateMenu(active: false);
+				MenuManager.Instance.ActivateMenu(activate: false);
 			}
 			return;
 		}
@@ -151,7 +151,7 @@ public class CameraManager
 		if (GameManager.CurrentGameState == GameManager.GameState.GlobalPause)
 		{
 			GameManager.CurrentGameState = GameManager.GameState.Menu;
-			MenuManager.Instance.ActivateMenu(active: true);
+			MenuManager.Instance.ActivateMenu(activate: true);
 		}
 		for (int i = 0; i < m_Camera.Length - 1; i++)
 		{
@@ -338,7 +338,7 @@ public class CameraManager
 		}
 		if (m_LerpToMenuTimer == 1f)
 		{
-			MenuManager.Instance.ActivateMenu(active: true);
+			MenuManager.Instance.ActivateMenu(activate: true);
 			Camera.main.transform.position = m_CameraMenuPosition;
 			m_Rotation.eulerAngles = m_CameraStartRotation;
 			Camera.main.transform.rotation = m_Rotation;
@@ -397,7 +397,7 @@ public class CameraManager
 		}
 		if (m_LerpToMenuTimer == 1f)
 		{
-			ShopManager.Instance.ActivateShop(active: true);
+			ShopManager.Instance.ActivateShop(activate: true);
 			Camera.main.transform.position = m_CameraMenuPosition;
 			m_Rotation.eulerAngles = m_CameraStartRotation;
 			Camera.main.transform.rotation = m_Rotation;
@@ -432,9 +432,9 @@ public class CameraManager
 		}
 		if (m_LerpToMenuTimer == 1f)
 		{
-			MenuManager.Instance.ActivateMenu(active: false);
+			MenuManager.Instance.ActivateMenu(activate: false);
 			StageManager.Instance.ActivateCheckpoints(active: false);
-			ShopManager.Instance.ActivateShop(active: false);
+			ShopManager.Instance.ActivateShop(activate: false);
 			CameraTexture.color = Color.black;
 			Camera.main.transform.position = m_CameraStartPosition;
 			if (!GameManager.TigerDone)

@@ -32,11 +32,11 @@ public class GameManager : MonoBehaviour
 		Account.Instance.Init();
 		TransitionManager.Instance.Init();
 		StageManager.Instance.Init();
+		GooglePlayManager.Instance.Init();
 		MenuManager.Instance.Init();
 		TutorialManager.Instance.Init();
 		ShopManager.Instance.Init();
 		CameraManager.Instance.Init();
-		GooglePlayManager.Instance.Init();
 		
 		// A GlobalPause state set before Start runs is kept, and any other state falls back to the
 		// menu.
@@ -56,7 +56,7 @@ public class GameManager : MonoBehaviour
 		case GameState.MainGame:
 			// The back key pauses only while no transition is running, so a pause cannot interrupt
 			// a screen change.
-			if ((Input.GetKeyDown(KeyCode.Escape)) && (TransitionManager.Instance.CurrentState == TransitionManager.State.NONE))
+			if ((Input.GetKeyDown(KeyCode.Escape)) && (TransitionManager.Instance.CurrentState == TransitionManager.State.Idle))
 			{
 				//play click
 				AudioManager.Instance.PlayClick();

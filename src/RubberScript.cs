@@ -154,7 +154,7 @@ public class RubberScript : MonoBehaviour
 				// it.
 				m_Timer = Mathf.Min(TIME, m_Timer + Time.deltaTime);
 				
-				if(m_Timer >= TIME && !GoalScript.Goal && Launched && GameManager.CurrentGameState == GameManager.GameState.MainGame && TransitionManager.Instance.CurrentState == TransitionManager.TransitionState.None)
+				if(m_Timer >= TIME && !GoalScript.Goal && Launched && GameManager.CurrentGameState == GameManager.GameState.MainGame && TransitionManager.Instance.CurrentState == TransitionManager.State.Idle)
 					CheckIfStopped();
 				
 				if(GoalScript.Goal)
@@ -597,7 +597,7 @@ public class RubberScript : MonoBehaviour
 		}
 		// Coins are 11 minus the bounce count, clamped to the range 1 to 8, plus the level number,
 		// times the combo. For example, 3 bounces at level 2 with combo 2 gives (8 + 2) × 2 = 20.
-		if(TigerManager.Instance.CurrentMode == TigerManager.GameMode.FreeThrows || TigerManager.Instance.CurrentChallenge.BonusShots == 0)
+		if(TigerManager.Instance.CurrentMode != TigerManager.GameMode.FreeThrows || TigerManager.Instance.CurrentChallenge.BonusShots == 0)
 		{
 			m_NumCollisions = Mathf.Min(m_NumCollisions, 8);
 			GoalPitch = m_NumCollisions;

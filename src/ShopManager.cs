@@ -113,7 +113,6 @@ public class ShopManager
         m_CoinShop = GameObject.Find("/CONSTANTS/SUBMENU/IN_APP_STORE");
         m_Store.transform.localPosition = new Vector3(0, 0, 100f);
         m_CoinShop.transform.localPosition = Vector3.zero;
-        m_CoinShop.SetActive(false);
         m_CoinsTotal = GameObject.Find("/CONSTANTS/SUBMENU/STORE/TOTALCOINS").GetComponent<tk2dTextMesh>();
 
         m_PermaLives = GameObject.Find("/CONSTANTS/SUBMENU/STORE/PermaLives").GetComponent<tk2dTextMesh>();
@@ -147,6 +146,7 @@ public class ShopManager
         SuperPrice = GameObject.Find("/CONSTANTS/SUBMENU/IN_APP_STORE/SuperPack/SuperPack/Price").GetComponent<tk2dTextMesh>();
         MegaPrice = GameObject.Find("/CONSTANTS/SUBMENU/IN_APP_STORE/MegaPack/MegaPack/Price").GetComponent<tk2dTextMesh>();
         UltraPrice = GameObject.Find("/CONSTANTS/SUBMENU/IN_APP_STORE/UltraPack/UltraPack/Price").GetComponent<tk2dTextMesh>();
+        m_CoinShop.SetActive(false);
 
         ExtraLives = new Consumable();
         ExtraBombs = new Consumable();

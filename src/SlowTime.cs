@@ -8,7 +8,7 @@ public class SlowTime : MonoBehaviour
 	/// </summary>
 	private void OnTriggerStay(Collider collidera)
 	{
-		if (Time.timeScale > 0.1f && !TigerManager.Instance.Paused && !TigerManager.Instance.GameOver && TransitionManager.Instance.CurrentState == TransitionManager.TransitionState.NONE)
+		if (Time.timeScale > 0.1f && !TigerManager.Instance.Paused && !TigerManager.Instance.GameOver && TransitionManager.Instance.CurrentState == TransitionManager.State.Idle)
 		{
 			Time.timeScale -= 0.02f;
 			Time.timeScale += Mathf.Abs(TigerManager.Instance.Ball.transform.position.x*0.01f);

@@ -16,7 +16,7 @@ public class Vacuum : MonoBehaviour
     private void OnTriggerStay(Collider collidera)
     {
         // Works only once the ball has landed and no transition runs.
-        if (TransitionManager.Instance.CurrentState != TransitionManager.TransitionState.NONE || RubberScript.Landed == false)
+        if (TransitionManager.Instance.CurrentState != TransitionManager.State.Idle || RubberScript.Landed == false)
         {
             return;
         }
