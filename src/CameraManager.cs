@@ -213,6 +213,11 @@ public class CameraManager
 
 	public void Update()
 	{
+		// The screen is fitted again whenever its size changes, a global pause included.
+		if (Camera.main.pixelWidth != m_CurrentWidth || Camera.main.pixelHeight != m_CurrentHeight)
+		{
+			CheckRatio();
+		}
 		if (GameManager.CurrentGameState == GameManager.GameState.MainGame && TigerManager.Instance.Ball != null)
 		{
 			if (TigerManager.Instance.Ball.transform.position.y > m_UpperPoint && !TigerManager.Instance.Paused)
