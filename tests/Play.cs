@@ -80,8 +80,12 @@ public class Play
 	/// </summary>
 	public string Goal()
 	{
-		string printed = Shoot() + Run("enter The_Tiger(Clone) Basket", "wait 3.5");
+		string printed = Shoot() + Run("enter The_Tiger(Clone) Basket");
+		for (int frame = 0; frame < 900 && (GoalScript.Goal || !TransitionManager.Instance.LevelLanded || TransitionManager.Instance.CurrentState != TransitionManager.State.Idle); frame++)
+		{
+			printed += Run("frames 1");
+		}
 		Land();
-		return printed;
+		return printed + Run("wait 1");
 	}
 }

@@ -206,4 +206,22 @@ public class RunTests
 		Assert.Equal("0", play.Text(SCORE));
 		Assert.Equal("5", play.Text(LIVES));
 	}
+
+	[Fact]
+	public void AStagesFinishShowsTheCheckpointAndKeepsTheBestLivesAndAtAHundredTheFinishedPages()
+	{
+		Play play = new Play();
+		play.Start();
+		HUDManager.Instance.CurrentScore = 24;
+		string printed = play.Goal();
+		Assert.Contains("sound: Checkpoint", printed);
+		Assert.Equal(1, TigerManager.Instance.CurrentStage);
+		Assert.Equal(StageManager.Instance.Stage[1].Worlds[0], TigerManager.Instance.CurrentWorld);
+		Assert.Equal(5, Account.Instance.GetLivesAtStage(1));
+		Assert.Equal(5, StageManager.Instance.Stage[1].StartLives);
+
+		HUDManager.Instance.CurrentScore = 99;
+		play.Goal();
+		Assert.Equal(" | You Finished |  | All The Levels!", play.Run("tap PopUp(Clone)", "wait 1", "show").Split('\n').Single(l => l.StartsWith("/PopUp(Clone)/Text")).Substring("/PopUp(Clone)/Text: ".Length));
+	}
 }
