@@ -99,7 +99,7 @@ public static class Scene
 		"/CONSTANTS/MENU/MAIN_SHOP/SHOP|Collider Renderer",
 		"/CONSTANTS/MENU/MAIN_SHOP/Coins|tk2dTextMesh",
 		"/CONSTANTS/MENU/MenuBalls|Renderer",
-		"/CONSTANTS/MENU/REVIEW_BUTTON|Collider Renderer",
+		"/CONSTANTS/MENU/REVIEW_BUTTON|Collider Renderer|-16.5,3,0|2.2,2.2,1",
 		"/CONSTANTS/SUBMENU/STORE/TOTALCOINS|Collider tk2dTextMesh",
 		"/CONSTANTS/SUBMENU/STORE/PermaLives|tk2dTextMesh",
 		"/CONSTANTS/SUBMENU/STORE/PermaBombs|tk2dTextMesh",
@@ -380,6 +380,8 @@ public static class Scene
 			{
 				next = new GameObject(names[i]);
 				next.transform.parent = current.transform;
+				next.transform.localPosition = Vector3.zero;
+				next.transform.localScale = Vector3.one;
 			}
 			current = next;
 		}

@@ -1431,6 +1431,7 @@ public class MenuManager
         if (m_LerpTimer == 1f)
         {
             m_TopScores.SetActive(true);
+            Account.Instance.ShowTopScores();
             ActivateMenu(false);
             m_LerpTimer = 1.1f;
             m_BackButton.SetActive(true);
