@@ -189,12 +189,12 @@ public static class Scene
 		"0|2|Level/VacuumZone|Collider Vacuum|0,-3,-4.5|4,2,1",
 		"0|3|Level/SlowTimeZone|Collider SlowTime|0,0,-4.5|4,4,1",
 		"0|4|Level/ShrinkZone|Collider Shrink|0,-3,-4.5|4,2,1",
-		"1|0|Level/AntiBounceZone|Collider AntiBounce|0,-3,-4.5|4,2,1",
-		"1|1|Level/LockedBall|LockBalls Rigidbody Collider Renderer|-2,-2,-4.5",
-		"1|2|Level/Platform|Move Renderer|0,-3,0",
-		"1|2|Level/Platform/ArkanoidZone|Collider Arkanoid|0,0,-4.5|4,2,1",
-		"1|3|Level/CloneBall|CloneBallBehaviour Rigidbody Collider Renderer|-5,0,-4.5",
-		"1|4|Level/Crate|Shadow Renderer Collider|1,0,-4.5",
+		"5|0|Level/AntiBounceZone|Collider AntiBounce|0,-3,-4.5|4,2,1",
+		"5|1|Level/LockedBall|LockBalls Rigidbody Collider Renderer|-2,-2,-4.5",
+		"5|2|Level/Platform|Move Renderer|0,-3,0",
+		"5|2|Level/Platform/ArkanoidZone|Collider Arkanoid|0,0,-4.5|4,2,1",
+		"5|3|Level/CloneBall|CloneBallBehaviour Rigidbody Collider Renderer|-5,0,-4.5",
+		"5|4|Level/Crate|Shadow Renderer Collider|1,0,-4.5",
 	};
 
 	public static void Build()
@@ -298,9 +298,9 @@ public static class Scene
 		}
 		Child("Levels/World 0/2/Level", "VacuumZone").GetComponent<Vacuum>().Force = new Vector2(0f, -30f);
 		Child("Levels/World 0/2/Level", "VacuumZone").GetComponent<Vacuum>().Bounciness = 0.3f;
-		Child("Levels/World 1/1/Level", "LockedBall").GetComponent<Rigidbody>().isKinematic = true;
-		Child("Levels/World 1/3/Level", "CloneBall").GetComponent<Rigidbody>().isKinematic = true;
-		Child("Levels/World 1/3/Level", "CloneBall").GetComponent<CloneBallBehaviour>().ForceModifier = -1f;
+		Child("Levels/World 5/1/Level", "LockedBall").GetComponent<Rigidbody>().isKinematic = true;
+		Child("Levels/World 5/3/Level", "CloneBall").GetComponent<Rigidbody>().isKinematic = true;
+		Child("Levels/World 5/3/Level", "CloneBall").GetComponent<CloneBallBehaviour>().ForceModifier = -1f;
 		Child("Levels/World 0/0/Level", "Flower").GetComponent<Dance>().Rotate = true;
 	}
 

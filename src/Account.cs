@@ -828,7 +828,7 @@ public class Account
 	public void SendCustomEvent(Event customEvent)
 	{
 		// Sets the PlayerPrefs flag first, so the event is not sent again on later launches.
-		if(!customEvent.Sent)
+		if(!customEvent.Sent && PlayerPrefs.GetInt(customEvent.Name) == 0)
 		{
 			PlayerPrefs.SetInt(customEvent.Name, 1);
 			customEvent.Sent = true;

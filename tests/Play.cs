@@ -25,6 +25,16 @@ public class Play
 		Host = new Host(Lines.Add, Prefs, seed);
 	}
 
+	/// <summary>
+	/// A player whose saved progress holds these PlayerPrefs lines ("KEY=value").
+	/// </summary>
+	public static Play Saved(params string[] prefs)
+	{
+		string path = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".prefs");
+		File.WriteAllLines(path, new[] { "UPDATED=1", "PLAYER_ID=test-player", "PERMANENT_LIVES=5", "COINFLIP_LUCK=50", "LIVES_AT_STAGE_0=5" }.Concat(prefs));
+		return new Play(path);
+	}
+
 	public string Run(params string[] commands)
 	{
 		int start = Lines.Count;
@@ -62,6 +72,21 @@ public class Play
 	public void Land()
 	{
 		Run("collide The_Tiger(Clone) Floor");
+	}
+
+	/// <summary>
+	/// Misses until the run is over and the menu is back.
+	/// </summary>
+	public string MissUntilOver()
+	{
+		string printed = string.Empty;
+		for (int miss = 0; miss < 30 && GameManager.CurrentGameState == GameManager.GameState.MainGame; miss++)
+		{
+			printed += Shoot() + Run("tap Front");
+			Land();
+			printed += Run("wait 3");
+		}
+		return printed + Run("wait 3");
 	}
 
 	public Vector3 Ball { get { return TigerManager.Instance.Ball.transform.position; } }
