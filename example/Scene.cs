@@ -194,7 +194,7 @@ public static class Scene
 		"5|2|Level/Platform|Move Renderer|0,-3,0",
 		"5|2|Level/Platform/ArkanoidZone|Collider Arkanoid|0,0,-4.5|4,2,1",
 		"5|3|Level/CloneBall|CloneBallBehaviour Rigidbody Collider Renderer|-5,0,-4.5",
-		"5|4|Level/Crate|Shadow Renderer Collider|1,0,-4.5",
+		"5|4|Level/Crate|Shadow Renderer Collider|1,-4,-4.5",
 	};
 
 	public static void Build()
@@ -296,7 +296,7 @@ public static class Scene
 				Engine.Resources["Levels/World " + w + "/" + l + "/Level"] = level;
 			}
 		}
-		Child("Levels/World 0/2/Level", "VacuumZone").GetComponent<Vacuum>().Force = new Vector2(0f, -30f);
+		Child("Levels/World 0/2/Level", "VacuumZone").GetComponent<Vacuum>().Force = new Vector2(0f, -300f);
 		Child("Levels/World 0/2/Level", "VacuumZone").GetComponent<Vacuum>().Bounciness = 0.3f;
 		Child("Levels/World 5/1/Level", "LockedBall").GetComponent<Rigidbody>().isKinematic = true;
 		Child("Levels/World 5/3/Level", "CloneBall").GetComponent<Rigidbody>().isKinematic = true;

@@ -120,17 +120,15 @@ public class Analysis : MonoBehaviour
 				m_AvailableTracks.Remove(m_AvailableTracks[newIterator]);
 
 				
-				// When the pool empties, it is refilled with all tracks so the shuffle can start
-				// another round.
+				// When the pool empties, it is refilled with all tracks but the one now starting, so
+				// the shuffle can start another round.
 				if(m_AvailableTracks.Count == 0)
 				{
 					for(int x = 0; x < NUM_OF_TRACKS; x++)
 					{
 						m_AvailableTracks.Add(x);
 					}
-					newIterator = 0;
-					m_PlaylistIterator = m_AvailableTracks[newIterator];
-					m_AvailableTracks.Remove(newIterator);
+					m_AvailableTracks.Remove(m_PlaylistIterator);
 				}
 				
 				Soundtrack.clip = m_Soudtracks[m_PlaylistIterator];

@@ -32,7 +32,7 @@ public class LevelSettings
 
 	private static Vector2[,] s_BallPosition = new Vector2[20, 5]
 	{
-		{new Vector2(-5f, -3f), new Vector2(-4f, -3f), new Vector2(-5f, -3f), new Vector2(-4f, -3f), new Vector2(-5f, -3f)},
+		{new Vector2(-5f, -3f), new Vector2(-4f, -3f), new Vector2(-5f, -3f), new Vector2(-1f, -0.5f), new Vector2(-5f, -3f)},
 		{new Vector2(-5f, -2f), new Vector2(-4f, -2f), new Vector2(-5f, -2f), new Vector2(-4f, -2f), new Vector2(-5f, -2f)},
 		{new Vector2(-5f, -3f), new Vector2(-4f, -3f), new Vector2(-5f, -3f), new Vector2(-4f, -3f), new Vector2(-5f, -3f)},
 		{new Vector2(-5f, -2f), new Vector2(-4f, -2f), new Vector2(-5f, -2f), new Vector2(-4f, -2f), new Vector2(-5f, -2f)},
