@@ -183,11 +183,13 @@ public class Host
 	}
 
 	/// <summary>
-	/// The screen as text: the game state, each text shown, the balls and what can be tapped.
+	/// The screen as text: the game state, each text shown, the balls, the copies made while
+	/// playing that are in view, and what can be tapped.
 	/// </summary>
 	void Show()
 	{
 		Engine.Print("state: " + GameManager.CurrentGameState + ", screen " + Engine.ScreenWidth + "x" + Engine.ScreenHeight);
+		StringBuilder shown = new StringBuilder("shown:");
 		StringBuilder tappable = new StringBuilder("tap:");
 		foreach (GameObject go in Engine.Objects)
 		{
@@ -200,11 +202,16 @@ public class Host
 			{
 				Engine.Print("ball " + go.name + " at " + go.transform.position);
 			}
+			if (go.name.EndsWith("(Clone)") && go.GetComponent<Renderer>() != null && Visible(go))
+			{
+				shown.Append(" " + go.name);
+			}
 			if (Engine.Hittable(go) != null && OnScreen(go) && go.name != "Front")
 			{
 				tappable.Append(" " + go.name);
 			}
 		}
+		Engine.Print(shown.ToString());
 		Engine.Print(tappable.ToString() + " Front");
 	}
 }

@@ -76,9 +76,16 @@ public class RunTests
 		Play play = new Play(seed: 3);
 		play.Start();
 		play.Goal();
+		Vector3 b = play.Ball;
+		play.Run("drag " + b.x + " " + b.y + " " + (b.x + 1.5f) + " " + (b.y + 1) + " 100", "wait 0.6");
+		Assert.DoesNotContain("Skull(Clone)", play.Run("wait 6", "show"));
+		Assert.Contains("Skull(Clone)", play.Run("wait 2", "show").Split('\n').Single(l => l.StartsWith("shown:")));
 		for (int life = 4; life >= 0; life--)
 		{
-			play.Shoot();
+			if (life < 4)
+			{
+				play.Shoot();
+			}
 			play.Run("tap Front");
 			play.Land();
 			play.Run("wait 1");
@@ -181,6 +188,19 @@ public class RunTests
 		Assert.Contains("ad: rewardedVideo", play.Run("tap BonusAidVid(Clone)", "wait 4"));
 		Assert.True(TigerManager.Instance.Lives >= 2 || TigerManager.Instance.Bombs == 1);
 		Assert.True(TigerManager.Instance.Lives + TigerManager.Instance.Bombs >= 1);
+		Assert.DoesNotContain("BonusAidVid(Clone)", play.Tappable());
+
+		play.MissUntilOver();
+		play.Start();
+		play.Goal();
+		while (TigerManager.Instance.Lives > 0)
+		{
+			play.Shoot();
+			play.Run("tap Front");
+			play.Land();
+			play.Run("wait 1");
+		}
+		Assert.Contains("GearUp", play.Tappable());
 		Assert.DoesNotContain("BonusAidVid(Clone)", play.Tappable());
 	}
 
