@@ -75,6 +75,20 @@ public class Play
 	}
 
 	/// <summary>
+	/// Misses until no lives are left.
+	/// </summary>
+	public void MissUntilNoLives()
+	{
+		while (TigerManager.Instance.Lives > 0)
+		{
+			Shoot();
+			Run("tap Front");
+			Land();
+			Run("wait 1");
+		}
+	}
+
+	/// <summary>
 	/// Misses until the run is over and the menu is back.
 	/// </summary>
 	public string MissUntilOver()

@@ -88,13 +88,7 @@ public class RulesTests
 		Play play = Play.Saved("COINFLIP_LUCK=100");
 		play.Start();
 		play.Goal();
-		while (TigerManager.Instance.Lives > 0)
-		{
-			play.Shoot();
-			play.Run("tap Front");
-			play.Land();
-			play.Run("wait 1");
-		}
+		play.MissUntilNoLives();
 		play.Shoot();
 		string flip = play.Run("tap Front", "wait 3");
 		Assert.Contains("sound: AddLife Sounds/AddLife pitch 0.40", flip);

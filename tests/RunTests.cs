@@ -175,13 +175,7 @@ public class RunTests
 		Account.Instance.Highscore = 9;
 		play.Start();
 		play.Goal();
-		while (TigerManager.Instance.Lives > 0)
-		{
-			play.Shoot();
-			play.Run("tap Front");
-			play.Land();
-			play.Run("wait 1");
-		}
+		play.MissUntilNoLives();
 		string[] tappable = play.Tappable();
 		Assert.Contains("GearUp", tappable);
 		Assert.Contains("BonusAidVid(Clone)", tappable);
@@ -193,13 +187,7 @@ public class RunTests
 		play.MissUntilOver();
 		play.Start();
 		play.Goal();
-		while (TigerManager.Instance.Lives > 0)
-		{
-			play.Shoot();
-			play.Run("tap Front");
-			play.Land();
-			play.Run("wait 1");
-		}
+		play.MissUntilNoLives();
 		Assert.Contains("GearUp", play.Tappable());
 		Assert.DoesNotContain("BonusAidVid(Clone)", play.Tappable());
 	}
