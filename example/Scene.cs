@@ -206,8 +206,8 @@ public static class Scene
 		}
 		foreach (string sound in s_Sounds)
 		{
-			AudioSource source = Add<AudioSource>(Make(("/CONSTANTS/SOUNDS/" + sound + "|").Split('|'), null));
-			source.clip = new AudioClip("Sounds/" + sound, 1f);
+			GameObject source = Make(("/CONSTANTS/SOUNDS/" + sound + "|AudioSource").Split('|'), null);
+			source.GetComponent<AudioSource>().clip = new AudioClip("Sounds/" + sound, 1f);
 		}
 		for (int i = 0; i < 10; i++)
 		{
@@ -414,11 +414,6 @@ public static class Scene
 			go.tag = parts[4];
 		}
 		return go;
-	}
-
-	static T Add<T>(GameObject go) where T : Component
-	{
-		return go.AddComponent<T>();
 	}
 
 	static Component Add(GameObject go, string typeName)
