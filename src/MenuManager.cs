@@ -1892,7 +1892,7 @@ public class MenuManager
                     case "GoogleLb":
                         LerpButtonManager.Instance.Set(LerpButtonManager.Button.GoogleLb);
                         AudioManager.Instance.PlayClick();
-                        PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID_PLACEHOLDER");
+                        PlayGamesPlatform.Instance.ShowLeaderboardUI(GooglePlayManager.LEADERBOARD);
                         break;
                     case "GoogleAchiev":
                         LerpButtonManager.Instance.Set(LerpButtonManager.Button.GoogleAchiev);

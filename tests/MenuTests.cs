@@ -195,7 +195,7 @@ public class MenuTests
 		Assert.Equal("Your Position : 2", play.Text("/CONSTANTS/SUBMENU/TOP100/YourPosition"));
 		Assert.Contains("social: score 60 posted to LEADERBOARD_MAIN_ID", play.Run("tap PlayIcon"));
 		Assert.Equal("SIGN OUT", play.Text("/CONSTANTS/SUBMENU/TOP100/PlayIcon/PlayText"));
-		Assert.Contains("social: leaderboard UI", play.Run("tap GoogleLb"));
+		Assert.Contains("social: leaderboard UI LEADERBOARD_MAIN_ID: 60", play.Run("tap GoogleLb"));
 		Assert.Contains("social: achievements UI", play.Run("tap GoogleAchiev"));
 		play.Run("tap PlayIcon");
 		Assert.Equal("GOOGLE | PLAY", play.Text("/CONSTANTS/SUBMENU/TOP100/PlayIcon/PlayText"));
