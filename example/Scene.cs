@@ -181,11 +181,11 @@ public static class Scene
 	};
 
 	// The level objects, each in a level a player can reach: world, level, then as above. The
-	// gravity field of world 0, level 1 is left at zero: a weightless level.
+	// gravity field of world 7, level 0 is left at zero: a weightless level, in a world that
+	// TransitionManager.Reload builds again on a retry.
 	static readonly string[] s_LevelObjects =
 	{
 		"0|0|Level/Flower|Renderer Dance|-2,-4,0",
-		"0|1|Level/GravityField|Gravity",
 		"0|2|Level/VacuumZone|Collider Vacuum|0,-3,-4.5|4,2,1",
 		"0|3|Level/SlowTimeZone|Collider SlowTime|0,0,-4.5|4,4,1",
 		"0|4|Level/ShrinkZone|Collider Shrink|0,-3,-4.5|4,2,1",
@@ -195,6 +195,7 @@ public static class Scene
 		"5|2|Level/Platform/ArkanoidZone|Collider Arkanoid|0,0,-4.5|4,2,1",
 		"5|3|Level/CloneBall|CloneBallBehaviour Rigidbody Collider Renderer|-5,0,-4.5",
 		"5|4|Level/Crate|Shadow Renderer Collider|1,-4,-4.5",
+		"7|0|Level/GravityField|Gravity",
 	};
 
 	public static void Build()

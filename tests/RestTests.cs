@@ -75,8 +75,15 @@ public class RestTests
 	[Fact]
 	public void TheLevelObjectsActOnTheBall()
 	{
-		Level(0, 1);
+		Play weightless = new Play();
+		weightless.Start();
+		HUDManager.Instance.CurrentScore = 34;
+		weightless.Goal();
+		Assert.Equal(new[] { 7, 0 }, new[] { TigerManager.Instance.CurrentWorld, TigerManager.Instance.CurrentLevel });
+		weightless.Shoot();
+		weightless.Run("tap Front", "wait 1.5");
 		Assert.Equal(Vector3.zero, Physics.gravity);
+		Assert.True(weightless.Ball.y > -5f);
 
 		Play vacuum = Level(0, 2);
 		vacuum.Shoot();
@@ -145,6 +152,10 @@ public class RestTests
 		Assert.True(PlayerPrefs.GetInt("TIME_PLAYED") > 5);
 		int money = Account.Instance.Money;
 		play.Run("quit");
+
+		Play stars = Play.Saved(Enumerable.Range(0, 10).Select(l => "WORLD" + l / 5 + "LEVEL_SCORE" + l % 5 + "=3").ToArray());
+		stars.Run("tap ChangeMode", "wait 1", "tap ChangeMode", "wait 1", "tap ChangeMode", "wait 1");
+		Assert.Equal(1, stars.Lines.Count(l => l == "analytics: ThirtyStars"));
 
 		Play again = new Play(play.Prefs);
 		Assert.DoesNotContain("analytics: Reached100", again.Lines);

@@ -75,6 +75,7 @@ public class RunTests
 	{
 		Play play = new Play(seed: 3);
 		play.Start();
+		HUDManager.Instance.CurrentScore = 34;
 		play.Goal();
 		Vector3 b = play.Ball;
 		play.Run("drag " + b.x + " " + b.y + " " + (b.x + 1.5f) + " " + (b.y + 1) + " 100", "wait 0.6");
@@ -180,8 +181,7 @@ public class RunTests
 		Assert.Contains("GearUp", tappable);
 		Assert.Contains("BonusAidVid(Clone)", tappable);
 		Assert.Contains("ad: rewardedVideo", play.Run("tap BonusAidVid(Clone)", "wait 4"));
-		Assert.True(TigerManager.Instance.Lives >= 2 || TigerManager.Instance.Bombs == 1);
-		Assert.True(TigerManager.Instance.Lives + TigerManager.Instance.Bombs >= 1);
+		Assert.Equal(new[] { 3, 0 }, new[] { TigerManager.Instance.Lives, TigerManager.Instance.Bombs });
 		Assert.DoesNotContain("BonusAidVid(Clone)", play.Tappable());
 
 		play.MissUntilOver();
