@@ -811,10 +811,11 @@ public class Account
 
 	public void Reset()
 	{
-		// Wipes every key, including events and the player id. Highscore therefore reads as 0, and
-		// the starting stock is written back afterwards.
+		// Wipes every key, including events and the player id. Highscore and Money therefore read
+		// as 0, and the starting stock is written back afterwards.
 		PlayerPrefs.DeleteAll();
 		Instance.Highscore = PlayerPrefs.GetInt(HIGHSCORE);
+		Money = TotalMoney();
 
 		PlayerPrefs.SetInt(PERMANENT_LIVES, 5);
 		PlayerPrefs.SetInt(PERMANENT_BOMBS, 0);

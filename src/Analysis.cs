@@ -235,9 +235,7 @@ public class Analysis : MonoBehaviour
 					{
 						m_AvailableTracks.Add(x);
 					}
-					newIterator = 0;
-					m_PlaylistIterator = m_AvailableTracks[newIterator];
-					m_AvailableTracks.Remove(newIterator);
+					m_AvailableTracks.Remove(m_PlaylistIterator);
 				}
 				
 				Soundtrack.clip = m_Soudtracks[m_PlaylistIterator];

@@ -107,7 +107,8 @@ public class CameraManager
 	private void SetupCameras()
 	{
 		// MinRatio values must stay in ascending order, because CheckRatio scans adjacent pairs.
-		// Ratios above 2 match no band and keep the previous fov and position.
+		// Ratios above 2 match no band and keep the previous fov and position, which start as the
+		// widest band's.
 		m_Camera = new CameraStruct[7];
 		m_Camera[0].MinRatio = 1f;
 		m_Camera[1].MinRatio = 1.25f;
@@ -123,6 +124,9 @@ public class CameraManager
 		m_Camera[4].View = new Vector3(17.5f, 6.2f, 10f);
 		m_Camera[5].View = new Vector3(16.5f, 6f, 10f);
 		m_Camera[6].View = new Vector3(17f, 6f, 10f);
+		m_Fov = m_Camera[6].View.x;
+		m_CameraMenuPosition = new Vector3(-21f, m_Camera[6].View.y, -41f);
+		m_CameraStartRotation = new Vector3(m_Camera[6].View.z, 0f, 0f);
 	}
 
 	private void CheckRatio()

@@ -69,6 +69,7 @@ public class Dance : MonoBehaviour
 		m_StartScale = GetComponent<Renderer>().transform.localScale;
 		
 		m_PreviousRot.eulerAngles = m_StartRot;
+		m_PreviousPos = m_TargetPos = transform.position;
 		// Swing angle grows with the music value, capped at ArcLength; e.g. a value of 1 gives
 		// about 15.7.
 		float arc = Mathf.PI*(5*Analysis.RotatingValue);

@@ -628,9 +628,19 @@ public class HUDManager
             }
             ExtraLives = live;
             ExtraBombs = rand;
-            // Only lives are queued here; AddLife starts the bomb once the lives are done, because
-            // it sees ExtraBombs > 0.
-            AddLifes();
+            // Lives are queued here, and AddLife starts the bomb once the lives are done, because
+            // it sees ExtraBombs > 0. With no lives the bomb is queued at once, since a pass of
+            // AddLife always gives a life.
+            if (live > 0)
+
+            {
+                AddLifes();
+            }
+            else
+
+            {
+                AddBombs();
+            }
         }
 
         // The lerp parameter is m_AidTimer - 1, which runs from about 0.01 to 1, so the kit
@@ -1583,6 +1593,11 @@ public class HUDManager
 
             {
                 m_AddLife = false;
+                if (ExtraBombs > 0)
+
+                {
+                    m_AddBomb = true;
+                }
                 return;
             }
 

@@ -50,9 +50,11 @@ public class LerpButtonManager {
 		case Button.ProButton:
 			m_TargetObject = MenuManager.Instance.GetProButton;
 			break;
+		case Button.LivesPack:
 		case Button.ExtraLife:
 			m_TargetObject = ShopManager.Instance.ExtraLives.Main;
 			break;
+		case Button.BombsPack:
 		case Button.ExtraBomb:
 			m_TargetObject = ShopManager.Instance.ExtraBombs.Main;
 			break;

@@ -1034,11 +1034,12 @@ public class MenuManager
                     SelectedCheckpoint = TigerManager.Instance.CurrentStage;
                 }
                 else { SelectedCheckpoint = 0; }
+                SetShuffleButtons();
                 SetResumeButton(true);
             }
             else if (TigerManager.Instance.Paused && StageManager.Instance.ClickedOnCover)
             {
-                if (SelectedCheckpoint == TigerManager.Instance.CurrentStage)
+                if (SelectedCheckpoint == TigerManager.Instance.CurrentStage && (Lock == LockType.ProVersion || SelectedCheckpoint != 0))
                 {
                     if (Lock == LockType.ProVersion)
                     {

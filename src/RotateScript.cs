@@ -63,7 +63,7 @@ public class RotateScript : MonoBehaviour
 			if (Y)
 			{
 				// Builds on the start angles, so only the axis picked by Y builds up over time.
-				m_Rotation.eulerAngles = new Vector3(m_StartRot.x, m_StartRot.y - Time.deltaTime*(Speed), m_Rotation.eulerAngles.z);				
+				m_Rotation.eulerAngles = new Vector3(m_StartRot.x, m_Rotation.eulerAngles.y - Time.deltaTime*(Speed), m_Rotation.eulerAngles.z);				
 			}
 			else  
 			{

@@ -132,8 +132,8 @@ public class RubberScript : MonoBehaviour
 		
 		VelocityY = m_Body.velocity.y;
 		// The product of the two velocity components is negative when they have opposite signs,
-		// and then the square root is NaN.
-		AverageVelocity = Mathf.Sqrt(m_Body.velocity.y * m_Body.velocity.x);
+		// so its size is taken before the square root.
+		AverageVelocity = Mathf.Sqrt(Mathf.Abs(m_Body.velocity.y * m_Body.velocity.x));
 
 		if(GameManager.CurrentGameState == GameManager.GameState.MainGame)
 		{

@@ -39,6 +39,7 @@ public class ScaleCoinScript : MonoBehaviour
 			{
 				m_Timer = 0f;
 				transform.localScale = m_StartScale;
+				transform.rotation = Quaternion.identity;
 				// Flips the tilt so each pulse leans the other way.
 				TargetRot = -TargetRot;
 				Scale = false;

@@ -53,6 +53,7 @@ public class ShopManager
     public int BoughtBombs;
 
     private bool m_Zoom;
+    private float m_ZoomTimer;
 
     private GameObject m_CoinShop;
     public bool GoToCoinShop;
@@ -366,25 +367,25 @@ public class ShopManager
 
     private void ZoomTotalMoney()
     {
-        if (m_LerpTimer < 1f)
+        if (m_ZoomTimer < 1f)
         {
-            m_LerpTimer = Mathf.Min(1f, m_LerpTimer + Time.deltaTime * 4f);
+            m_ZoomTimer = Mathf.Min(1f, m_ZoomTimer + Time.deltaTime * 4f);
 
-            m_CoinsTotal.transform.localScale = Vector3.Lerp(new Vector3(1.7f, 1.7f, 1f), new Vector3(2f, 2f, 1f), m_LerpTimer);
+            m_CoinsTotal.transform.localScale = Vector3.Lerp(new Vector3(1.7f, 1.7f, 1f), new Vector3(2f, 2f, 1f), m_ZoomTimer);
         }
-        if (m_LerpTimer == 1f)
+        if (m_ZoomTimer == 1f)
         {
-            m_LerpTimer = 1.1f;
+            m_ZoomTimer = 1.1f;
         }
-        if (m_LerpTimer > 1f)
+        if (m_ZoomTimer > 1f)
         {
-            m_LerpTimer = Mathf.Min(2f, m_LerpTimer + Time.deltaTime * 4f);
+            m_ZoomTimer = Mathf.Min(2f, m_ZoomTimer + Time.deltaTime * 4f);
 
-            m_CoinsTotal.transform.localScale = Vector3.Lerp(new Vector3(2f, 2f, 1f), new Vector3(1.7f, 1.7f, 1f), m_LerpTimer - 1f);
+            m_CoinsTotal.transform.localScale = Vector3.Lerp(new Vector3(2f, 2f, 1f), new Vector3(1.7f, 1.7f, 1f), m_ZoomTimer - 1f);
         }
-        if (m_LerpTimer == 2f)
+        if (m_ZoomTimer == 2f)
         {
-            m_LerpTimer = 0f;
+            m_ZoomTimer = 0f;
             m_Zoom = false;
         }
     }

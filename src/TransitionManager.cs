@@ -338,10 +338,12 @@ public class TransitionManager {
 			// does not take it with them.
 			HUDManager.Instance.DanceDude.transform.parent = null;
 
-			// During game over the state stays DropLevel and SetGameOver later sets CloseFloor
-			// itself; m_Timer is already 0, so the sequence cannot restart.
+			// During game over the manager goes Idle instead, so the drop does not restart, and
+			// Restart puts the floor back.
 			if (TigerManager.Instance.GameOver == false) {
 				CurrentState = State.CloseFloor;
+			} else {
+				CurrentState = State.Idle;
 			}
 		}
 	}
@@ -639,7 +641,7 @@ public class TransitionManager {
 				HUDManager.Instance.Lives.transform.localScale = Vector3.Lerp(new Vector3(1.4f, 1.4f, 1f), Vector3.one, m_CheckpointTimer - 3.0f);
 			}
 			if (NewBestBombs) {
-				HUDManager.Instance.Bombs.transform.localScale = Vector3.Lerp(new Vector3(1.4f, 1.4f, 1f), Vector3.one, m_CheckpointTimer - 3.0f);
+				HUDManager.Instance.Bombs.transform.localScale = Vector3.Lerp(new Vector3(1.3f, 1.3f, 1f), Vector3.one, m_CheckpointTimer - 3.0f);
 			}
 		}
 

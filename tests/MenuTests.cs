@@ -85,7 +85,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void TheStageMapShowsEachStageAndAReachedCoverSelectsItButNotAStageAheadAndBackReturns()
+	public void TheStageMapShowsEachStageAndAReachedCoverSelectsItButNotAStageAheadAndBackReturnsAndCoverZeroResumesAPausedRun()
 	{
 		Play play = Play.Saved("HIGHSCORE=60", "LIVES_AT_STAGE_2=7", "BOMBS_AT_STAGE_2=1");
 		play.Run("tap SIGN", "wait 0.5");
@@ -102,6 +102,13 @@ public class MenuTests
 		play.Run("tap SIGN", "wait 0.5", "tap BACKBUTTON", "wait 0.5");
 		Assert.Contains("state: Menu", play.Run("show"));
 		Assert.Equal("50", play.Text(SIGN));
+
+		Play paused = new Play();
+		paused.Start();
+		paused.Goal();
+		paused.Run("key Escape", "wait 1", "tap SIGN", "wait 0.5", "tap COVER_0", "wait 1");
+		Assert.Equal("1", paused.Text(SIGN));
+		Assert.Contains("RESTART", paused.Tappable());
 	}
 
 	[Fact]

@@ -21,14 +21,17 @@ public class RestTests
 
 		Transform dancer = GameObject.Find("Dancer").transform, wheel = GameObject.Find("Wheel").transform;
 		HashSet<string> scales = new HashSet<string>(), places = new HashSet<string>(), turns = new HashSet<string>();
+		float away = 0f;
 		for (int frame = 0; frame < 60; frame++)
 		{
 			play.Run("frames 1");
 			scales.Add(dancer.localScale.ToString());
 			places.Add(dancer.position.ToString());
 			turns.Add(wheel.rotation.eulerAngles.ToString());
+			away = Mathf.Max(away, (dancer.position - new Vector3(-8f, -3f, 5f)).magnitude);
 		}
 		Assert.True(scales.Count > 2 && places.Count > 2 && turns.Count > 2);
+		Assert.True(away < 2f);
 
 		play.Run("drag -40 -6 -40 -6 1", "tap LeaderboardIcon", "frames 1");
 		Assert.True(GameObject.Find("LeaderboardIcon").transform.localScale.x < 1f);
@@ -162,6 +165,8 @@ public class RestTests
 		Assert.Equal(money, Account.Instance.Money);
 		Assert.Equal("Best : 120", again.Text("/CONSTANTS/MENU/MAIN_HEADLINE/HEADLINE"));
 		Account.Instance.Reset();
+		Account.Instance.Save();
+		Assert.Equal(0, Account.Instance.TotalMoney());
 		Assert.Equal(new[] { 0, 5, 0, 50, 5 }, new[] { Account.Instance.Highscore, Account.Instance.PermanentLives(), Account.Instance.PermanentBombs(), Account.Instance.CoinflipLuck(), StageManager.Instance.Stage[0].StartLives });
 		Assert.Equal(0f, Account.Instance.GetTotalStars());
 		Assert.Equal(string.Empty, Account.Instance.GetId());

@@ -168,15 +168,24 @@ public class RunTests
 		Assert.Equal(combo, TigerManager.Instance.Combo);
 	}
 
-	[Fact]
-	public void AtNoLivesTheGearUpSignAndTheAidKitShowAndTheKitsAdBringsLives()
+	/// <summary>
+	/// A run with a best of 9, one goal, then misses until no lives are left.
+	/// </summary>
+	static Play AtNoLives(int seed)
 	{
-		Play play = new Play(seed: 5);
+		Play play = new Play(seed: seed);
 		PlayerPrefs.SetInt("HIGHSCORE", 9);
 		Account.Instance.Highscore = 9;
 		play.Start();
 		play.Goal();
 		play.MissUntilNoLives();
+		return play;
+	}
+
+	[Fact]
+	public void AtNoLivesTheGearUpSignAndTheAidKitShowAndTheKitsAdBringsLives()
+	{
+		Play play = AtNoLives(5);
 		string[] tappable = play.Tappable();
 		Assert.Contains("GearUp", tappable);
 		Assert.Contains("BonusAidVid(Clone)", tappable);
@@ -190,6 +199,10 @@ public class RunTests
 		play.MissUntilNoLives();
 		Assert.Contains("GearUp", play.Tappable());
 		Assert.DoesNotContain("BonusAidVid(Clone)", play.Tappable());
+
+		// Seed 7 rolls the bomb with no lives.
+		AtNoLives(7).Run("tap BonusAidVid(Clone)", "wait 4");
+		Assert.Equal(new[] { 0, 1 }, new[] { TigerManager.Instance.Lives, TigerManager.Instance.Bombs });
 	}
 
 	[Fact]
