@@ -811,11 +811,13 @@ public class Account
 
 	public void Reset()
 	{
-		// Wipes every key, including events and the player id. Highscore and Money therefore read
-		// as 0, and the starting stock is written back afterwards.
+		// Wipes every key, including events and the player id. Highscore, Money and the bests
+		// therefore read as 0, and the starting stock is written back afterwards.
 		PlayerPrefs.DeleteAll();
 		Instance.Highscore = PlayerPrefs.GetInt(HIGHSCORE);
 		Money = TotalMoney();
+		m_BestCombo = GetBestCombo();
+		m_BestCoins = GetBestCoins();
 
 		PlayerPrefs.SetInt(PERMANENT_LIVES, 5);
 		PlayerPrefs.SetInt(PERMANENT_BOMBS, 0);

@@ -170,6 +170,11 @@ public class RestTests
 		Assert.Equal(new[] { 0, 5, 0, 50, 5 }, new[] { Account.Instance.Highscore, Account.Instance.PermanentLives(), Account.Instance.PermanentBombs(), Account.Instance.CoinflipLuck(), StageManager.Instance.Stage[0].StartLives });
 		Assert.Equal(0f, Account.Instance.GetTotalStars());
 		Assert.Equal(string.Empty, Account.Instance.GetId());
+		again.Start();
+		again.Goal();
+		again.MissUntilOver();
+		again.Start();
+		Assert.Equal(1, Account.Instance.GetBestCombo());
 	}
 
 	[Fact]
