@@ -6,19 +6,19 @@ using UnityEngine;
 /// </summary>
 public class AntiBounce : MonoBehaviour 
 {
-	private void OnTriggerEnter(Collider collidera)
+	private void OnTriggerEnter(Collider other)
 	{
-		if (collidera.tag == "Ball")
+		if (other.tag == "Ball")
 		{
-			collidera.material.bounciness = 0.8f;
+			other.material.bounciness = 0.8f;
 		}
 	}
 	
-	private void OnTriggerExit(Collider collidera)
+	private void OnTriggerExit(Collider other)
 	{
-		if (collidera.tag == "Ball")
+		if (other.tag == "Ball")
 		{
-			collidera.material.bounciness = 1f;
+			other.material.bounciness = 1f;
 		}
 	}
 }

@@ -14,7 +14,7 @@ public class Arkanoid : MonoBehaviour
 	/// Before launch, while the main game runs with no transition, the ball's x is pinned to the
 	/// parent's x, so the ball rides along with the moving zone.
 	/// </summary>
-	private void OnTriggerStay(Collider collidera)
+	private void OnTriggerStay(Collider other)
 	{
         if (GameManager.CurrentGameState == GameManager.GameState.MainGame && !RubberScript.MiniTimerStarted && !RubberScript.Launched && TransitionManager.Instance.CurrentState == TransitionManager.State.Idle)
         {

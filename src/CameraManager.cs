@@ -166,23 +166,23 @@ public class CameraManager
 				// values. For example, a ratio of 1.5 in band 2 (1.43 to 1.6) gives about 0.048 to
 				// the lower edge and about 0.065 to the upper edge. Since the lower edge is
 				// closer, t = 0.048 and the view stays near the lower edge's view.
-				float num = Mathf.Abs(AspectRatio - m_Camera[i].MinRatio) / ((AspectRatio + m_Camera[i].MinRatio) / 2f);
-				float num2 = Mathf.Abs(AspectRatio - m_Camera[i + 1].MinRatio) / ((AspectRatio + m_Camera[i + 1].MinRatio) / 2f);
-				if (num2 < num)
+				float lowerDistance = Mathf.Abs(AspectRatio - m_Camera[i].MinRatio) / ((AspectRatio + m_Camera[i].MinRatio) / 2f);
+				float upperDistance = Mathf.Abs(AspectRatio - m_Camera[i + 1].MinRatio) / ((AspectRatio + m_Camera[i + 1].MinRatio) / 2f);
+				if (upperDistance < lowerDistance)
 				{
-					Vector3 vector = Vector3.Lerp(m_Camera[i].View, m_Camera[i + 1].View, 1f - num2);
-					RatioPercent = 1f - num2;
-					m_CameraMenuPosition = new Vector3(-21f, vector.y, -41f);
-					m_Fov = vector.x;
-					m_CameraStartRotation = new Vector3(vector.z, 0f, 0f);
+					Vector3 view = Vector3.Lerp(m_Camera[i].View, m_Camera[i + 1].View, 1f - upperDistance);
+					RatioPercent = 1f - upperDistance;
+					m_CameraMenuPosition = new Vector3(-21f, view.y, -41f);
+					m_Fov = view.x;
+					m_CameraStartRotation = new Vector3(view.z, 0f, 0f);
 				}
 				else
 				{
-					Vector3 vector2 = Vector3.Lerp(m_Camera[i].View, m_Camera[i + 1].View, num);
-					RatioPercent = num;
-					m_CameraMenuPosition = new Vector3(-21f, vector2.y, -41f);
-					m_Fov = vector2.x;
-					m_CameraStartRotation = new Vector3(vector2.z, 0f, 0f);
+					Vector3 view = Vector3.Lerp(m_Camera[i].View, m_Camera[i + 1].View, lowerDistance);
+					RatioPercent = lowerDistance;
+					m_CameraMenuPosition = new Vector3(-21f, view.y, -41f);
+					m_Fov = view.x;
+					m_CameraStartRotation = new Vector3(view.z, 0f, 0f);
 				}
 				break;
 			}

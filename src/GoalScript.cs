@@ -8,9 +8,9 @@ public class GoalScript : MonoBehaviour
 {
 	public static bool Goal;
 
-	private void OnTriggerEnter(Collider collidera)
+	private void OnTriggerEnter(Collider other)
 	{
-		if (collidera.tag == "Ball" && RubberScript.Launched && !Goal)
+		if (other.tag == "Ball" && RubberScript.Launched && !Goal)
 		{
 			Goal = true;
 			AudioManager.Instance.Play(AudioManager.GameAudio.EnterBasket, 1f);

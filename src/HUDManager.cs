@@ -1207,13 +1207,13 @@ public class HUDManager
                     {
                         Account.Instance.SetHighScore(CurrentScore);
                     }
-                    var partss = m_BasketParticles.GetComponentsInChildren<ParticleSystem>();
+                    var challengeParts = m_BasketParticles.GetComponentsInChildren<ParticleSystem>();
 
-                    if (partss.Length > 1)
+                    if (challengeParts.Length > 1)
 
                     {
-                        partss[1].enableEmission = false;
-                        partss[0].Play();
+                        challengeParts[1].enableEmission = false;
+                        challengeParts[0].Play();
                     }
 
                     UsedBomb = false;
@@ -1256,12 +1256,12 @@ public class HUDManager
 
             {
                 var lev = TigerManager.Instance.CurrentLevel;
-                var scor = Account.Instance.GetLevelScore(TigerManager.Instance.CurrentWorld, lev);
+                var levelScore = Account.Instance.GetLevelScore(TigerManager.Instance.CurrentWorld, lev);
 
                 // Free throws: beating the saved level score saves it and lights the stars. If no
                 // three-star or thunder milestone was hit, the level reloads right away without
                 // waiting for the animation.
-                if (CurrentScore > scor)
+                if (CurrentScore > levelScore)
 
                 {
                     Account.Instance.SetLevelScore();
@@ -2620,7 +2620,7 @@ public class HUDManager
             Lives.SetActive(false);
             Bombs.SetActive(false);
             m_ExtraLife.SetActive(false);
-            int num = TigerManager.Instance.CurrentWorld * 5 + TigerManager.Instance.CurrentLevel + 1;
+            int levelNumber = TigerManager.Instance.CurrentWorld * 5 + TigerManager.Instance.CurrentLevel + 1;
             var highscore = Account.Instance.GetLevelScore(TigerManager.Instance.CurrentWorld, TigerManager.Instance.CurrentLevel);
             m_FreeHighscore.SetActive(true);
             m_HighScoreText.text = string.Empty + highscore;
@@ -2631,7 +2631,7 @@ public class HUDManager
 
             m_LevelNumText.color = TransitionManager.Instance.GetColor(TigerManager.Instance.CurrentWorld);
             m_LevelNumText.text = "Lvl";
-            m_Score.text = string.Empty + num;
+            m_Score.text = string.Empty + levelNumber;
         }
 
         m_Gear.transform.position = m_GearStartPos;

@@ -188,7 +188,7 @@ public class MenuManager
     tk2dTextMesh m_DudePosition;
 
 
-    Renderer[] m_Extrajelly;
+    Renderer[] m_ExtraRenderers;
     tk2dTextMesh m_ExtraText;
 
     public tk2dTextMesh UnlockText;
@@ -310,7 +310,7 @@ public class MenuManager
         m_ExtraParticles = m_ExtraShuffle.GetComponentsInChildren<ParticleSystem>();
         m_Shufflesymbol = m_Shuffle.GetComponentInChildren<Renderer>();
         m_ShuffleText = m_Shuffle.GetComponentInChildren<tk2dTextMesh>();
-        m_Extrajelly = m_ExtraShuffle.GetComponentsInChildren<Renderer>();
+        m_ExtraRenderers = m_ExtraShuffle.GetComponentsInChildren<Renderer>();
         m_ExtraText = m_ExtraShuffle.GetComponent<tk2dTextMesh>();
         // The saved shuffle preference is 0 for off, 1 for shuffle and 2 for extra shuffle. Extra
         // shuffle always implies plain shuffle, which the next check enforces.
@@ -451,10 +451,10 @@ public class MenuManager
         // The two leaderboard texts sit under SUBMENU. Subtracting the submenu's y keeps them at a
         // fixed -4.8 relative to the submenu's parent space. For example, a submenu y of 2 gives a
         // local y of -6.8.
-        float Firy = GameManager.ButtonPosition.GetPosition(ButtonPositions.Type.SubMenu).y;
+        float subMenuY = GameManager.ButtonPosition.GetPosition(ButtonPositions.Type.SubMenu).y;
 
-        m_Position.transform.localPosition = new Vector3(m_Position.transform.localPosition.x, -4.8f - Firy, m_Position.transform.localPosition.z);
-        m_LeaderboardBest.transform.localPosition = new Vector3(m_LeaderboardBest.transform.localPosition.x, -4.8f - Firy, m_LeaderboardBest.transform.localPosition.z);
+        m_Position.transform.localPosition = new Vector3(m_Position.transform.localPosition.x, -4.8f - subMenuY, m_Position.transform.localPosition.z);
+        m_LeaderboardBest.transform.localPosition = new Vector3(m_LeaderboardBest.transform.localPosition.x, -4.8f - subMenuY, m_LeaderboardBest.transform.localPosition.z);
 
     }
 
@@ -517,13 +517,13 @@ public class MenuManager
         {
             // Element 1 of the extra-shuffle renderers is hidden while extra shuffle is active, so
             // the object needs at least two renderers in its children.
-            m_Extrajelly[1].enabled = false;
+            m_ExtraRenderers[1].enabled = false;
             m_ExtraText.color = Color.red;
             m_ExtraText.color2 = Color.yellow;
         }
         else
         {
-            m_Extrajelly[1].enabled = true;
+            m_ExtraRenderers[1].enabled = true;
             m_ExtraText.color = new Color(0.6f, 0.6f, 0.6f);
             m_ExtraText.color2 = m_ExtraText.color;
         }

@@ -6,7 +6,7 @@ public class SlowTime : MonoBehaviour
 	/// Each physics step inside the zone slows time by 0.02, less the ball's distance from the
 	/// origin, and never more than 1.
 	/// </summary>
-	private void OnTriggerStay(Collider collidera)
+	private void OnTriggerStay(Collider other)
 	{
 		if (Time.timeScale > 0.1f && !TigerManager.Instance.Paused && !TigerManager.Instance.GameOver && TransitionManager.Instance.CurrentState == TransitionManager.State.Idle)
 		{
@@ -29,7 +29,7 @@ public class SlowTime : MonoBehaviour
 	/// <summary>
 	/// Exit resets bounce, time and gravity for whatever collider leaves.
 	/// </summary>
-	private void OnTriggerExit(Collider collidera)
+	private void OnTriggerExit(Collider other)
 	{
         TigerManager.Instance.Ball.GetComponent<Collider>().material.bounciness = 1;
 		Time.timeScale = 1f;

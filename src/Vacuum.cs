@@ -13,7 +13,7 @@ public class Vacuum : MonoBehaviour
 		m_Body.mass = 1f;
 	}
 
-    private void OnTriggerStay(Collider collidera)
+    private void OnTriggerStay(Collider other)
     {
         // Works only once the ball has landed and no transition runs.
         if (TransitionManager.Instance.CurrentState != TransitionManager.State.Idle || RubberScript.Landed == false)
@@ -21,20 +21,20 @@ public class Vacuum : MonoBehaviour
             return;
         }
 
-        if (collidera.tag == "Ball")
+        if (other.tag == "Ball")
 		{
-			collidera.material.bounciness = Bounciness;
+			other.material.bounciness = Bounciness;
 			m_Body.AddForce(Force);
 		}
 	}
 	
-	private void OnTriggerExit(Collider collidera)
+	private void OnTriggerExit(Collider other)
 	{
 		if (TransitionManager.Instance.LevelLanded)
 		{
-			if (collidera.tag == "Ball")
+			if (other.tag == "Ball")
 			{
-				collidera.material.bounciness = 1f;
+				other.material.bounciness = 1f;
 				m_Body.mass = 1f;
 			}
 		}
