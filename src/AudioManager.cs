@@ -182,7 +182,7 @@ public class AudioManager
 	{
 		// SfxVolume is an int multiplier, so 0 mutes the sound and 1 plays it at the stored
 		// amplified volume.
-		m_Sounds[2].Sound.volume = m_Sounds[2].Volume * (float)SfxVolume;
+		m_Sounds[2].Sound.volume = m_Sounds[2].Volume * SfxVolume;
 		m_Sounds[2].Sound.Play();
 	}
 
@@ -228,7 +228,7 @@ public class AudioManager
 			break;
 		}
 		m_Sounds[3].Sound.pitch = pitch;
-		m_Sounds[3].Sound.volume = m_Sounds[3].Volume * (float)SfxVolume;
+		m_Sounds[3].Sound.volume = m_Sounds[3].Volume * SfxVolume;
 		CurrentSound = m_Sounds[3].Sound;
 		CurrentSound.Play();
 	}
@@ -236,13 +236,13 @@ public class AudioManager
 	public void PlayClick()
 	{
 		m_BallSoundPlaying = false;
-		m_Sounds[20].Sound.volume = m_Sounds[20].Volume * (float)SfxVolume;
+		m_Sounds[20].Sound.volume = m_Sounds[20].Volume * SfxVolume;
 		m_Sounds[20].Sound.Play();
 	}
 
 	public void PlaySpin()
 	{
-		m_Sounds[14].Sound.volume = m_Sounds[14].Volume * (float)SfxVolume;
+		m_Sounds[14].Sound.volume = m_Sounds[14].Volume * SfxVolume;
 		m_Sounds[14].Sound.Play();
 	}
 
@@ -265,7 +265,7 @@ public class AudioManager
 		{
 			CurrentSound.pitch = pitch;
 		}
-		m_Sounds[(int)sound].Sound.volume = m_Sounds[(int)sound].Volume * (float)SfxVolume;
+		m_Sounds[(int)sound].Sound.volume = m_Sounds[(int)sound].Volume * SfxVolume;
 		CurrentSound.Play();
 		// Only the ball sound is tracked, and its start pitch is taken from the argument, so
 		// calling it with 0 makes Update bend the pitch up from 0.
@@ -296,7 +296,7 @@ public class AudioManager
 			CurrentSound = m_Sounds[2].Sound;
 			return true;
 		}
-		if ((bool)CurrentSound && CurrentSound.isPlaying)
+		if (CurrentSound && CurrentSound.isPlaying)
 		{
 			for (int i = 0; i < 5; i++)
 			{

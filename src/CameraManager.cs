@@ -133,7 +133,7 @@ public class CameraManager
 	{
 		m_CurrentWidth = Camera.main.pixelWidth;
 		m_CurrentHeight = Camera.main.pixelHeight;
-		AspectRatio = (float)m_CurrentWidth / (float)m_CurrentHeight;
+		AspectRatio = (float)m_CurrentWidth / m_CurrentHeight;
 		// Portrait screens (width less than height) pause the whole game and hide the menu instead
 		// of fitting a camera.
 		if (AspectRatio < 1f)

@@ -343,7 +343,7 @@ public class MenuManager
         // The copy of the sign is the second card used when sliding between checkpoints: one card
         // leaves while the copy enters. It is parented beside the original so that both share the
         // same space.
-        m_SignClone = Object.Instantiate(m_Sign) as GameObject;
+        m_SignClone = Object.Instantiate(m_Sign);
         m_SignClone.transform.parent = m_Sign.transform.parent;
         m_SignClone.SetActive(false);
 

@@ -92,7 +92,7 @@ public class RubberScript : MonoBehaviour
 		m_Trail.transform.parent = transform;
 		m_Trail.enabled = false;
 		
-		m_Fingertrail = Instantiate(m_Trail) as TrailRenderer;
+		m_Fingertrail = Instantiate(m_Trail);
 		m_Fingertrail.transform.parent = null;
 		
 		m_BallVelocityXSamples = new float[20];
@@ -119,7 +119,7 @@ public class RubberScript : MonoBehaviour
 		m_ColliderName = string.Empty;
 		// The skull stays scaled to zero until CheckIfStopped grows it over a ball that has
 		// stopped.
-		m_Skull = Instantiate((GameObject)Resources.Load("Prefabs/Skull")) as GameObject;
+		m_Skull = Instantiate((GameObject)Resources.Load("Prefabs/Skull"));
 		if(m_Skull != null){
 			m_Skull.transform.localScale = Vector3.zero;
 		}

@@ -15,7 +15,7 @@ public class Shadow : MonoBehaviour
 	{
 		m_FloorCollider = GameObject.Find("Floor").GetComponent<Collider>();
 		
-		m_Shadow = Instantiate(GameObject.Find("BallShadow")) as GameObject;
+		m_Shadow = Instantiate(GameObject.Find("BallShadow"));
 	}
 	
 	private void OnDestroy()

@@ -112,7 +112,7 @@ public class TransitionManager {
 		m_Backprint = GameObject.Find("/CONSTANTS/HUD/BackPrint");
 
 		m_PlayButton = GameObject.Find("/CONSTANTS/OTHER/PLAY_Clone");
-		m_PlayButtonClone = Object.Instantiate(m_PlayButton) as GameObject;
+		m_PlayButtonClone = Object.Instantiate(m_PlayButton);
 		m_Walls = GameObject.Find("/CONSTANTS/WALLS");
 		m_WallsStartPos = m_Walls.transform.position;
 
@@ -279,7 +279,7 @@ public class TransitionManager {
 
 			// The open/close sound pitch rises 0.1 per combo step, for example combo 3 gives +0.3
 			// on top of the goal pitch term, and challenge mode always uses the base pitch.
-			m_Speed = ((float)TigerManager.Instance.Combo) * 0.1f;
+			m_Speed = TigerManager.Instance.Combo * 0.1f;
 			if (TigerManager.Instance.CurrentMode == TigerManager.GameMode.InGameChallenge) {
 				m_Speed = 0;
 			}
@@ -502,7 +502,7 @@ public class TransitionManager {
 			m_Checkpoint.SetActive(true);
 			// Clone 0 travels 10% ahead of the main text (timer × 1.1) and is reused later as the
 			// "New Best" label, or destroyed if there is none.
-			m_CheckpointClones[0] = Object.Instantiate(m_Checkpoint) as GameObject;
+			m_CheckpointClones[0] = Object.Instantiate(m_Checkpoint);
 		}
 
 		if (m_CheckpointTimer < 1.0f) {
@@ -834,7 +834,7 @@ public class TransitionManager {
 		
 		// Precondition: LoadLevels has run and CurrentLevel is 0 to 4, since each world holds five
 		// level prefabs.
-		m_Level = Object.Instantiate(Worlds[TigerManager.Instance.CurrentWorld].Level[TigerManager.Instance.CurrentLevel]) as GameObject;
+		m_Level = Object.Instantiate(Worlds[TigerManager.Instance.CurrentWorld].Level[TigerManager.Instance.CurrentLevel]);
 		m_RigidBodies = m_Level.GetComponentsInChildren<Rigidbody>();
 		m_Bodies = new List<Rigidbody>();
 		for (int r = 0; r < m_RigidBodies.Length; r++) {
