@@ -272,9 +272,7 @@ public class Account
 
 	public void SetId()
 	{
-		Guid g = Guid.NewGuid();
-		string id = g.ToString();
-		PlayerPrefs.SetString(PLAYER_ID, id);
+		PlayerPrefs.SetString(PLAYER_ID, Guid.NewGuid().ToString());
 	}
 
 	public int HasPro()
@@ -458,8 +456,7 @@ public class Account
 	{
 		// Keys look like "WORLD3LEVEL_SCORE2". The value is the level's stored score, and the star
 		// and thunder methods read it.
-		int stars = PlayerPrefs.GetInt("WORLD" + world + LEVEL_SCORE + level);
-		return stars; 
+		return PlayerPrefs.GetInt("WORLD" + world + LEVEL_SCORE + level);
 	}
 
 	/// <summary>
@@ -783,8 +780,7 @@ public class Account
 		if(shots > 0)
 		{
 			// Truncates to a whole percent: 1 miss in 3 shots gives 33.
-			int percent = (int)((missed / shots) * 100);
-			return percent;
+			return (int)((missed / shots) * 100);
 		}
 		// Returns 0 before any shot is recorded, which avoids dividing by zero.
 		return 0;
@@ -805,8 +801,7 @@ public class Account
 		// For example, 3725 seconds gives "1 Hours 2 Mins".
 		int hours = time / 3600;
 		int min = (time % 3600)/60;
-		string t = hours + " Hours " + min + " Mins";
-		return t;
+		return hours + " Hours " + min + " Mins";
 	}
 
 	public void Reset()

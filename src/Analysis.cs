@@ -147,8 +147,6 @@ public class Analysis : MonoBehaviour
 					m_SpectrumAverage = m_SongValues.Songs[m_PlaylistIterator].AverageValues[m_SongAverageIterator];
 					RotatingValue = m_SpectrumAverage * 10000;
 					float t = (Mathf.Log(m_SpectrumAverage + 10) - m_RangeSetter) * 10000;
-					ScalingValue = t;
-					
 					ScalingValue = 1 + (t - 1)*0.2f;
 
 				}
@@ -181,8 +179,6 @@ public class Analysis : MonoBehaviour
 				RotatingValue = m_SpectrumAverage * 10000;
 				float t = (Mathf.Log(m_SpectrumAverage + 10) - m_RangeSetter) * 10000;
 
-				ScalingValue = t;
-				
 				ScalingValue = 1 + (t - 1)*0.2f;
 			}
 			else
@@ -246,8 +242,6 @@ public class Analysis : MonoBehaviour
 		m_SpectrumAverage = m_SpectrumAverage * m_SignalFraction;
 		RotatingValue = m_SpectrumAverage * 10000;
 		float t = (Mathf.Log(m_SpectrumAverage + 10) - m_RangeSetter) * 10000;
-		ScalingValue = t;
-
 		ScalingValue = 1 + (t - 1)*0.2f;
 	}
 }

@@ -190,10 +190,7 @@ public class RubberScript : MonoBehaviour
 			{
 				if(collision.contacts != null)
 				{
-					const int contactIndex = 0;
-					ContactPoint contact = collision.contacts[contactIndex];
-					Vector3 position = contact.point;
-					HitPoint = position;
+					HitPoint = collision.contacts[0].point;
 				}
 				else
 					return;
@@ -302,9 +299,7 @@ public class RubberScript : MonoBehaviour
 		if(m_Angle < 0.0f)
 			m_Angle = 360 + m_Angle;
 		
-		Quaternion tempAngle = Quaternion.Euler(0, 0, m_Angle);
-
-		m_Body.transform.rotation = Quaternion.Slerp(transform.rotation, tempAngle, 10 * Time.deltaTime);
+		m_Body.transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, 0, m_Angle), 10 * Time.deltaTime);
 		
 		m_Angle = m_Angle * 0.017453292f;
 	}
@@ -353,8 +348,7 @@ public class RubberScript : MonoBehaviour
 		#endregion Take Coef
 		
 		// Pitch rises with force. For example, a force of 2000 gives 0.57 + 0.3 = 0.87.
-		float tempPitch = 0.57f + Force.magnitude*0.00015f;
-		AudioManager.Instance.Play(AudioManager.GameAudio.BallSound, tempPitch);
+		AudioManager.Instance.Play(AudioManager.GameAudio.BallSound, 0.57f + Force.magnitude*0.00015f);
 		
 		if(TigerManager.Instance.CurrentMode != TigerManager.GameMode.FreeThrows)
 			TigerManager.Instance.ShotsThrown++;
@@ -676,17 +670,12 @@ public class RubberScript : MonoBehaviour
 		m_SkullTimer = 0;
 		m_Body.drag = 0.5f;
 		
-		float x1 = ballPos.x;
-		float y1 = ballPos.y;
-		
-		transform.position = new Vector3(x1, y1, -4.5f);
+		transform.position = new Vector3(ballPos.x, ballPos.y, -4.5f);
 		transform.localScale = new Vector3(1.15f, 1.15f, 1.15f);
 		
 		m_Body.isKinematic = false;
 		m_Body.velocity = Vector3.zero;
-		Quaternion tempOrientation = new Quaternion();
-		tempOrientation.eulerAngles = Vector3.zero;
-		m_Body.rotation = tempOrientation;
+		m_Body.rotation = Quaternion.identity;
 		
 		// This zero is replaced further down by the full ConstForce charge.
 		m_TargetForce = Vector2.zero;
