@@ -42,14 +42,14 @@ public class Analysis : MonoBehaviour
 		RotatingValue = 0f;
 
 		// Turns the summed spectrum into a mean over its 8192 bins.
-		m_SignalFraction = 1f / 8192;
+		m_SignalFraction = 1f / SIGNAL_BUFFER_LENGTH;
 		// Close to ln(10), the log of the +10 offset used in the scaling formula. This keeps
 		// ScalingValue near 1 when the average is 0: (ln 10 - 2.3025) * 10000 ≈ 0.85, which gives
 		// 1 + (0.85 - 1) * 0.2 ≈ 0.97.
 		m_RangeSetter = 2.3025f;
 
 		Soundtrack = GetComponent<AudioSource>();
-		m_Soudtracks = new AudioClip[7];
+		m_Soudtracks = new AudioClip[NUM_OF_TRACKS];
 		for(int i=0; i<m_Soudtracks.Length; i++)
 		{
 			m_Soudtracks[i] = Resources.Load("Sounds/Soundtracks/" + i) as AudioClip;

@@ -92,66 +92,65 @@ public class AudioManager
 		{
 			m_Pops[i] = (AudioClip)Resources.Load("Sounds/POP_" + i);
 		}
-		// Slots are indexed by the GameAudio enum value, so each assignment below must use the
-		// matching enum position (Goal is 3, AddLife 21). Every one of the 28 slots has to be
+		// Slots are indexed by the GameAudio enum value. Every one of the 28 slots has to be
 		// filled, or the scaling loop below dereferences a null Sound.
 		m_Sounds = new AudioFile[28];
-		m_Sounds[3].Sound = GameObject.Find("/CONSTANTS/SOUNDS/GoalSound").GetComponent<AudioSource>();
-		m_Sounds[3].Volume = m_Sounds[3].Sound.volume;
-		m_Sounds[21].Sound = GameObject.Find("/CONSTANTS/SOUNDS/AddLife").GetComponent<AudioSource>();
-		m_Sounds[21].Volume = m_Sounds[21].Sound.volume;
-		m_Sounds[0].Sound = GameObject.Find("/CONSTANTS/SOUNDS/HighScoreSound").GetComponent<AudioSource>();
-		m_Sounds[0].Volume = m_Sounds[0].Sound.volume;
-		m_Sounds[1].Sound = GameObject.Find("/CONSTANTS/SOUNDS/ReloadSound").GetComponent<AudioSource>();
-		m_Sounds[1].Volume = m_Sounds[1].Sound.volume;
-		m_Sounds[2].Sound = GameObject.Find("/CONSTANTS/SOUNDS/SignHit").GetComponent<AudioSource>();
-		m_Sounds[2].Volume = m_Sounds[2].Sound.volume;
-		m_Sounds[19].Sound = GameObject.Find("/CONSTANTS/SOUNDS/EnterBasket").GetComponent<AudioSource>();
-		m_Sounds[19].Volume = m_Sounds[19].Sound.volume;
-		m_Sounds[12].Sound = GameObject.Find("/CONSTANTS/SOUNDS/BonusRoundSound").GetComponent<AudioSource>();
-		m_Sounds[12].Volume = m_Sounds[12].Sound.volume;
-		m_Sounds[4].Sound = GameObject.Find("/CONSTANTS/SOUNDS/OpenFloor").GetComponent<AudioSource>();
-		m_Sounds[4].Volume = m_Sounds[4].Sound.volume;
-		m_Sounds[5].Sound = GameObject.Find("/CONSTANTS/SOUNDS/Switch").GetComponent<AudioSource>();
-		m_Sounds[5].Volume = m_Sounds[5].Sound.volume;
-		m_Sounds[6].Sound = GameObject.Find("/CONSTANTS/SOUNDS/LevelLand").GetComponent<AudioSource>();
-		m_Sounds[6].Volume = m_Sounds[6].Sound.volume;
-		m_Sounds[7].Sound = GameObject.Find("/CONSTANTS/SOUNDS/Paint").GetComponent<AudioSource>();
-		m_Sounds[7].Volume = m_Sounds[7].Sound.volume;
-		m_Sounds[8].Sound = GameObject.Find("/CONSTANTS/SOUNDS/RemoveBackprint").GetComponent<AudioSource>();
-		m_Sounds[8].Volume = m_Sounds[8].Sound.volume;
-		m_Sounds[9].Sound = GameObject.Find("/CONSTANTS/SOUNDS/CoinSound").GetComponent<AudioSource>();
-		m_Sounds[9].Volume = m_Sounds[9].Sound.volume;
-		m_Sounds[10].Sound = GameObject.Find("/CONSTANTS/SOUNDS/BallSound").GetComponent<AudioSource>();
-		m_Sounds[10].Volume = m_Sounds[10].Sound.volume;
-		m_Sounds[11].Sound = GameObject.Find("/CONSTANTS/SOUNDS/FireworksSound").GetComponent<AudioSource>();
-		m_Sounds[11].Volume = m_Sounds[11].Sound.volume;
-		m_Sounds[20].Sound = GameObject.Find("/CONSTANTS/SOUNDS/ClickSound").GetComponent<AudioSource>();
-		m_Sounds[20].Volume = m_Sounds[20].Sound.volume;
-		m_Sounds[13].Sound = GameObject.Find("/CONSTANTS/SOUNDS/GameOverSound").GetComponent<AudioSource>();
-		m_Sounds[13].Volume = m_Sounds[13].Sound.volume;
-		m_Sounds[14].Sound = GameObject.Find("/CONSTANTS/SOUNDS/SpinSound").GetComponent<AudioSource>();
-		m_Sounds[14].Volume = m_Sounds[14].Sound.volume;
-		m_Sounds[15].Sound = GameObject.Find("/CONSTANTS/SOUNDS/EndSpinSound").GetComponent<AudioSource>();
-		m_Sounds[15].Volume = m_Sounds[15].Sound.volume;
-		m_Sounds[16].Sound = GameObject.Find("/CONSTANTS/SOUNDS/CoinsGoUp").GetComponent<AudioSource>();
-		m_Sounds[16].Volume = m_Sounds[16].Sound.volume;
-		m_Sounds[17].Sound = GameObject.Find("/CONSTANTS/SOUNDS/CoinsStop").GetComponent<AudioSource>();
-		m_Sounds[17].Volume = m_Sounds[17].Sound.volume;
-		m_Sounds[18].Sound = GameObject.Find("/CONSTANTS/SOUNDS/Checkpoint").GetComponent<AudioSource>();
-		m_Sounds[18].Volume = m_Sounds[18].Sound.volume;
-		m_Sounds[22].Sound = GameObject.Find("/CONSTANTS/SOUNDS/Purchase").GetComponent<AudioSource>();
-		m_Sounds[22].Volume = m_Sounds[22].Sound.volume;
-		m_Sounds[23].Sound = GameObject.Find("/CONSTANTS/SOUNDS/BombsScale").GetComponent<AudioSource>();
-		m_Sounds[23].Volume = m_Sounds[23].Sound.volume;
-		m_Sounds[24].Sound = GameObject.Find("/CONSTANTS/SOUNDS/ShuffleOn").GetComponent<AudioSource>();
-		m_Sounds[24].Volume = m_Sounds[24].Sound.volume;
-		m_Sounds[25].Sound = GameObject.Find("/CONSTANTS/SOUNDS/ShuffleOff").GetComponent<AudioSource>();
-		m_Sounds[25].Volume = m_Sounds[25].Sound.volume;
-		m_Sounds[26].Sound = GameObject.Find("/CONSTANTS/SOUNDS/ExtraOn").GetComponent<AudioSource>();
-		m_Sounds[26].Volume = m_Sounds[26].Sound.volume;
-		m_Sounds[27].Sound = GameObject.Find("/CONSTANTS/SOUNDS/Drumroll").GetComponent<AudioSource>();
-		m_Sounds[27].Volume = m_Sounds[27].Sound.volume;
+		m_Sounds[(int)GameAudio.Goal].Sound = GameObject.Find("/CONSTANTS/SOUNDS/GoalSound").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.Goal].Volume = m_Sounds[(int)GameAudio.Goal].Sound.volume;
+		m_Sounds[(int)GameAudio.AddLife].Sound = GameObject.Find("/CONSTANTS/SOUNDS/AddLife").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.AddLife].Volume = m_Sounds[(int)GameAudio.AddLife].Sound.volume;
+		m_Sounds[(int)GameAudio.NewHighScore].Sound = GameObject.Find("/CONSTANTS/SOUNDS/HighScoreSound").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.NewHighScore].Volume = m_Sounds[(int)GameAudio.NewHighScore].Sound.volume;
+		m_Sounds[(int)GameAudio.Reload].Sound = GameObject.Find("/CONSTANTS/SOUNDS/ReloadSound").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.Reload].Volume = m_Sounds[(int)GameAudio.Reload].Sound.volume;
+		m_Sounds[(int)GameAudio.SignHit].Sound = GameObject.Find("/CONSTANTS/SOUNDS/SignHit").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.SignHit].Volume = m_Sounds[(int)GameAudio.SignHit].Sound.volume;
+		m_Sounds[(int)GameAudio.EnterBasket].Sound = GameObject.Find("/CONSTANTS/SOUNDS/EnterBasket").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.EnterBasket].Volume = m_Sounds[(int)GameAudio.EnterBasket].Sound.volume;
+		m_Sounds[(int)GameAudio.BonusRound].Sound = GameObject.Find("/CONSTANTS/SOUNDS/BonusRoundSound").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.BonusRound].Volume = m_Sounds[(int)GameAudio.BonusRound].Sound.volume;
+		m_Sounds[(int)GameAudio.OpenFloor].Sound = GameObject.Find("/CONSTANTS/SOUNDS/OpenFloor").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.OpenFloor].Volume = m_Sounds[(int)GameAudio.OpenFloor].Sound.volume;
+		m_Sounds[(int)GameAudio.Switch].Sound = GameObject.Find("/CONSTANTS/SOUNDS/Switch").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.Switch].Volume = m_Sounds[(int)GameAudio.Switch].Sound.volume;
+		m_Sounds[(int)GameAudio.BringLevel].Sound = GameObject.Find("/CONSTANTS/SOUNDS/LevelLand").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.BringLevel].Volume = m_Sounds[(int)GameAudio.BringLevel].Sound.volume;
+		m_Sounds[(int)GameAudio.Paint].Sound = GameObject.Find("/CONSTANTS/SOUNDS/Paint").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.Paint].Volume = m_Sounds[(int)GameAudio.Paint].Sound.volume;
+		m_Sounds[(int)GameAudio.RemoveBackprint].Sound = GameObject.Find("/CONSTANTS/SOUNDS/RemoveBackprint").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.RemoveBackprint].Volume = m_Sounds[(int)GameAudio.RemoveBackprint].Sound.volume;
+		m_Sounds[(int)GameAudio.CoinCollect].Sound = GameObject.Find("/CONSTANTS/SOUNDS/CoinSound").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.CoinCollect].Volume = m_Sounds[(int)GameAudio.CoinCollect].Sound.volume;
+		m_Sounds[(int)GameAudio.BallSound].Sound = GameObject.Find("/CONSTANTS/SOUNDS/BallSound").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.BallSound].Volume = m_Sounds[(int)GameAudio.BallSound].Sound.volume;
+		m_Sounds[(int)GameAudio.Fireworks].Sound = GameObject.Find("/CONSTANTS/SOUNDS/FireworksSound").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.Fireworks].Volume = m_Sounds[(int)GameAudio.Fireworks].Sound.volume;
+		m_Sounds[(int)GameAudio.Click].Sound = GameObject.Find("/CONSTANTS/SOUNDS/ClickSound").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.Click].Volume = m_Sounds[(int)GameAudio.Click].Sound.volume;
+		m_Sounds[(int)GameAudio.GameOver].Sound = GameObject.Find("/CONSTANTS/SOUNDS/GameOverSound").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.GameOver].Volume = m_Sounds[(int)GameAudio.GameOver].Sound.volume;
+		m_Sounds[(int)GameAudio.SpinSound].Sound = GameObject.Find("/CONSTANTS/SOUNDS/SpinSound").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.SpinSound].Volume = m_Sounds[(int)GameAudio.SpinSound].Sound.volume;
+		m_Sounds[(int)GameAudio.EndSpinSound].Sound = GameObject.Find("/CONSTANTS/SOUNDS/EndSpinSound").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.EndSpinSound].Volume = m_Sounds[(int)GameAudio.EndSpinSound].Sound.volume;
+		m_Sounds[(int)GameAudio.CoinsGoUp].Sound = GameObject.Find("/CONSTANTS/SOUNDS/CoinsGoUp").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.CoinsGoUp].Volume = m_Sounds[(int)GameAudio.CoinsGoUp].Sound.volume;
+		m_Sounds[(int)GameAudio.CoinsStop].Sound = GameObject.Find("/CONSTANTS/SOUNDS/CoinsStop").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.CoinsStop].Volume = m_Sounds[(int)GameAudio.CoinsStop].Sound.volume;
+		m_Sounds[(int)GameAudio.Checkpoint].Sound = GameObject.Find("/CONSTANTS/SOUNDS/Checkpoint").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.Checkpoint].Volume = m_Sounds[(int)GameAudio.Checkpoint].Sound.volume;
+		m_Sounds[(int)GameAudio.Purchase].Sound = GameObject.Find("/CONSTANTS/SOUNDS/Purchase").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.Purchase].Volume = m_Sounds[(int)GameAudio.Purchase].Sound.volume;
+		m_Sounds[(int)GameAudio.BombLeft].Sound = GameObject.Find("/CONSTANTS/SOUNDS/BombsScale").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.BombLeft].Volume = m_Sounds[(int)GameAudio.BombLeft].Sound.volume;
+		m_Sounds[(int)GameAudio.ShuffleOn].Sound = GameObject.Find("/CONSTANTS/SOUNDS/ShuffleOn").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.ShuffleOn].Volume = m_Sounds[(int)GameAudio.ShuffleOn].Sound.volume;
+		m_Sounds[(int)GameAudio.ShuffleOff].Sound = GameObject.Find("/CONSTANTS/SOUNDS/ShuffleOff").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.ShuffleOff].Volume = m_Sounds[(int)GameAudio.ShuffleOff].Sound.volume;
+		m_Sounds[(int)GameAudio.ExtraOn].Sound = GameObject.Find("/CONSTANTS/SOUNDS/ExtraOn").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.ExtraOn].Volume = m_Sounds[(int)GameAudio.ExtraOn].Sound.volume;
+		m_Sounds[(int)GameAudio.Drumroll].Sound = GameObject.Find("/CONSTANTS/SOUNDS/Drumroll").GetComponent<AudioSource>();
+		m_Sounds[(int)GameAudio.Drumroll].Volume = m_Sounds[(int)GameAudio.Drumroll].Sound.volume;
 		m_Amplifier = 0.65f;
 		// Overwrites the volumes stored above with the amplified value, for example a source at
 		// 0.8 is stored as 0.8 * 0.65 = 0.52.
@@ -182,8 +181,8 @@ public class AudioManager
 	{
 		// SfxVolume is an int multiplier, so 0 mutes the sound and 1 plays it at the stored
 		// amplified volume.
-		m_Sounds[2].Sound.volume = m_Sounds[2].Volume * SfxVolume;
-		m_Sounds[2].Sound.Play();
+		m_Sounds[(int)GameAudio.SignHit].Sound.volume = m_Sounds[(int)GameAudio.SignHit].Volume * SfxVolume;
+		m_Sounds[(int)GameAudio.SignHit].Sound.Play();
 	}
 
 	/// <summary>
@@ -200,60 +199,60 @@ public class AudioManager
 		case TigerManager.GameMode.FreeThrows:
 			if (HUDManager.Instance.CurrentScore <= 3)
 			{
-				m_Sounds[3].Sound.clip = m_Pops[0];
+				m_Sounds[(int)GameAudio.Goal].Sound.clip = m_Pops[0];
 			}
 			else if (HUDManager.Instance.CurrentScore > 3 && HUDManager.Instance.CurrentScore <= 5)
 			{
-				m_Sounds[3].Sound.clip = m_Pops[1];
+				m_Sounds[(int)GameAudio.Goal].Sound.clip = m_Pops[1];
 			}
 			else if (HUDManager.Instance.CurrentScore > 5)
 			{
-				m_Sounds[3].Sound.clip = m_Pops[2];
+				m_Sounds[(int)GameAudio.Goal].Sound.clip = m_Pops[2];
 			}
 			break;
 		case TigerManager.GameMode.HighScore:
 		case TigerManager.GameMode.InGameChallenge:
 			if (TigerManager.Instance.Combo <= 3)
 			{
-				m_Sounds[3].Sound.clip = m_Pops[0];
+				m_Sounds[(int)GameAudio.Goal].Sound.clip = m_Pops[0];
 			}
 			else if (TigerManager.Instance.Combo > 3 && TigerManager.Instance.Combo <= 5)
 			{
-				m_Sounds[3].Sound.clip = m_Pops[1];
+				m_Sounds[(int)GameAudio.Goal].Sound.clip = m_Pops[1];
 			}
 			else if (TigerManager.Instance.Combo > 5)
 			{
-				m_Sounds[3].Sound.clip = m_Pops[2];
+				m_Sounds[(int)GameAudio.Goal].Sound.clip = m_Pops[2];
 			}
 			break;
 		}
-		m_Sounds[3].Sound.pitch = pitch;
-		m_Sounds[3].Sound.volume = m_Sounds[3].Volume * SfxVolume;
-		CurrentSound = m_Sounds[3].Sound;
+		m_Sounds[(int)GameAudio.Goal].Sound.pitch = pitch;
+		m_Sounds[(int)GameAudio.Goal].Sound.volume = m_Sounds[(int)GameAudio.Goal].Volume * SfxVolume;
+		CurrentSound = m_Sounds[(int)GameAudio.Goal].Sound;
 		CurrentSound.Play();
 	}
 
 	public void PlayClick()
 	{
 		m_BallSoundPlaying = false;
-		m_Sounds[20].Sound.volume = m_Sounds[20].Volume * SfxVolume;
-		m_Sounds[20].Sound.Play();
+		m_Sounds[(int)GameAudio.Click].Sound.volume = m_Sounds[(int)GameAudio.Click].Volume * SfxVolume;
+		m_Sounds[(int)GameAudio.Click].Sound.Play();
 	}
 
 	public void PlaySpin()
 	{
-		m_Sounds[14].Sound.volume = m_Sounds[14].Volume * SfxVolume;
-		m_Sounds[14].Sound.Play();
+		m_Sounds[(int)GameAudio.SpinSound].Sound.volume = m_Sounds[(int)GameAudio.SpinSound].Volume * SfxVolume;
+		m_Sounds[(int)GameAudio.SpinSound].Sound.Play();
 	}
 
 	public void StopSpin()
 	{
-		m_Sounds[14].Sound.Stop();
+		m_Sounds[(int)GameAudio.SpinSound].Sound.Stop();
 	}
 
 	public void StopCoinCount()
 	{
-		m_Sounds[16].Sound.Stop();
+		m_Sounds[(int)GameAudio.CoinsGoUp].Sound.Stop();
 	}
 
 	public void Play(GameAudio sound, float pitch = 0f)
@@ -291,9 +290,9 @@ public class AudioManager
 	/// </summary>
 	public bool FxPlaying()
 	{
-		if (CurrentSound == m_Sounds[21].Sound)
+		if (CurrentSound == m_Sounds[(int)GameAudio.AddLife].Sound)
 		{
-			CurrentSound = m_Sounds[2].Sound;
+			CurrentSound = m_Sounds[(int)GameAudio.SignHit].Sound;
 			return true;
 		}
 		if (CurrentSound && CurrentSound.isPlaying)

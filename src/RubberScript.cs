@@ -294,14 +294,14 @@ public class RubberScript : MonoBehaviour
 		m_Angle = Mathf.Atan2(m_Distance.y, m_Distance.x);
 		// The angle is cut to whole degrees and later turned back to radians, so the aim moves in
 		// 1° steps.
-		m_Angle = (int)(m_Angle * 57.295780f);
+		m_Angle = (int)(m_Angle * Mathf.Rad2Deg);
 		
 		if(m_Angle < 0.0f)
 			m_Angle = 360 + m_Angle;
 		
 		m_Body.transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, 0, m_Angle), 10 * Time.deltaTime);
 		
-		m_Angle = m_Angle * 0.017453292f;
+		m_Angle = m_Angle * Mathf.Deg2Rad;
 	}
 	
 	private void Release(Vector3 hit)
