@@ -8,10 +8,10 @@ public class IAPHandler : MonoBehaviour
 {
 	private void Start()
 	{
-		StartCoroutine(Example());
+		StartCoroutine(PrintTime());
 	}
 
-	private IEnumerator Example()
+	private IEnumerator PrintTime()
 	{
 		print( Time.time );
 		yield return new WaitForSeconds(1);
